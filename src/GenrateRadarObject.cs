@@ -1,0 +1,13 @@
+using UnityEngine;
+
+public class GenrateRadarObject : MonoBehaviour {
+
+	void Start () {
+	
+	}
+	
+
+	void Update () {
+	
+	}
+}
