@@ -271,8 +271,8 @@ public class Gamemanager : MonoBehaviour {
 	public void OnSwitchWeapon(){
 		_uiAudioSource.PlayOneShot (_buttonClickSound);
 		PlayerWeaponManager._instance._playerWeaponType = 
-			PlayerWeaponManager._instance._playerWeaponType == PlayerWeaponManager.WeaponType.Fists ? PlayerWeaponManager.WeaponType.Bat : PlayerWeaponManager.WeaponType.Fists;
-		if (PlayerWeaponManager._instance._playerWeaponType == PlayerWeaponManager.WeaponType.Fists) {
+			PlayerWeaponManager._instance._playerWeaponType == PlayerWeaponManager.WeaponType.Fist ? PlayerWeaponManager.WeaponType.Bat : PlayerWeaponManager.WeaponType.Fist;
+		if (PlayerWeaponManager._instance._playerWeaponType == PlayerWeaponManager.WeaponType.Fist) {
 			_punchButton.SetActive (false);
 			_batButton.SetActive (true);
 		} else {

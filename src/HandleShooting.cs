@@ -35,7 +35,7 @@ public class HandleShooting : MonoBehaviour {
 	void Start () {
 		_states = GetComponent<StateManager>();
 		_currentBullts = _magzineSize;
-		_bulletsPool = PoolInstanceManager._poolReferences [(int)PoolInstanceManager._poolName.Bullet];
+		_bulletsPool = PoolInstanceManager._poolReferences [(int)PoolInstanceManager.PoolType.Bullets];
 	}
 
 	bool _shot;
