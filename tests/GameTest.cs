@@ -35,4 +35,14 @@ public abstract class GameTest : IDisposable
     }
 
     protected static void Run(float seconds) => Engine.Run(seconds);
+
+    // Loads Gameplay on that level, lets its scripts start and closes the objective dialog.
+    protected static Gamemanager StartLevel(int level = 0)
+    {
+        PlayerPrefs.SetInt("Level", level);
+        Application.LoadLevel("Gameplay");
+        Engine.Step();
+        Gamemanager._gameManagerInstance.OnObjectiveOK();
+        return Gamemanager._gameManagerInstance;
+    }
 }
