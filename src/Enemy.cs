@@ -154,7 +154,12 @@ public class Enemy : MonoBehaviour
 
     private void alarmHandler()
     {
-		
+        // A guard with the player in sight raises the prison alarm, once while it is off. The
+        // default argument keeps a guard's alarm from losing the level.
+        if (_playerInSight && !Gamemanager._alarmStatus)
+        {
+            Gamemanager._gameManagerInstance.setAlarm();
+        }
     }
 
     private void CustomUpdate()

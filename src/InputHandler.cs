@@ -205,6 +205,7 @@ public class InputHandler : MonoBehaviour
 	}
 	void	resetenemyReference()
 	{
+		_enemyReference = null;
 	}
 
 	void	handleMobileInput()
