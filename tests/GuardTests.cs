@@ -196,6 +196,16 @@ public class GuardTests : GameTest
     }
 
     [Fact]
+    public void AKillWithoutKeysOpensNoDoor()
+    {
+        StartLevel();
+        Find<Enemy>("PostGuard").enemyHealthDemage(100);
+        Run(5.1f);
+        Assert.Equal("1/2", Find<UILabel>("KillCount").text);
+        Assert.False(Find("CellDoor").activeSelf);
+    }
+
+    [Fact]
     public void AlertMakesTheGuardHuntThePlayerUntilReset()
     {
         StartLevel();

@@ -85,6 +85,18 @@ public class PlayerTests : GameTest
     }
 
     [Fact]
+    public void AimingSlowsThePlayerAndTurnsHimToTheLookPoint()
+    {
+        StartLevel();
+        float run = stride();
+        states._aiming = true;
+        states._lookPosition = new Vector3(1000, 0, player.position.z);
+        Assert.Equal(run / 3, stride(), 1);
+        Assert.Equal(90, player.eulerAngles.y, 0);
+        Assert.True(Find<Animator>("Player").GetBool(AnimatorHashes._aim));
+    }
+
+    [Fact]
     public void JoystickAndTouchFieldSteerOnMobile()
     {
         Engine.Reset();
