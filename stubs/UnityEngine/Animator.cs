@@ -15,7 +15,7 @@ namespace UnityEngine
 
     public enum HumanBodyBones { RightShoulder }
 
-    public enum AvatarIKGoal { LeftFoot, RightFoot, LeftHand, RightHand }
+    public enum AvatarIKGoal { LeftHand, RightHand }
 
     public class Animator : Behaviour
     {

@@ -249,7 +249,7 @@ namespace UnityEngine
 
         // Copies an object with its children, components and serialized fields; references inside
         // the copied tree point at the copies.
-        internal static GameObject Clone(GameObject original, Vector3? position, Quaternion rotation)
+        internal static GameObject Clone(GameObject original, Vector3 position, Quaternion rotation)
         {
             Dictionary<Object, Object> copies = new Dictionary<Object, Object>();
             GameObject copy;
@@ -259,11 +259,8 @@ namespace UnityEngine
                 copy = cloneTree(original, null, copies);
                 foreach (var pair in copies.Where(p => p.Key is Component && !(p.Key is Transform))) copyFields(pair.Key, pair.Value, copies);
                 copy.name = original.name + "(Clone)";
-                if (position.HasValue)
-                {
-                    copy.transform.position = position.Value;
-                    copy.transform.rotation = rotation;
-                }
+                copy.transform.position = position;
+                copy.transform.rotation = rotation;
             }
             finally { _building--; }
             Refresh(copy);

@@ -22,9 +22,6 @@ namespace UnityEngine
         public override int GetHashCode() => RuntimeHelpers.GetHashCode(this);
         public override string ToString() => name;
 
-        public static T Instantiate<T>(T original) where T : Object =>
-            (T)(Object)Engine.Clone(original as GameObject, null, Quaternion.identity);
-
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object =>
             (T)(Object)Engine.Clone(original as GameObject, position, rotation);
 

@@ -14,7 +14,6 @@ namespace UnityEngine
         public Vector3 point, normal;
         public float distance;
         public Collider collider;
-        public Transform transform => collider.transform;
     }
 
     public class PhysicMaterial : Object
@@ -99,7 +98,6 @@ namespace UnityEngine
     public class Collision
     {
         public GameObject gameObject;
-        public Collider collider;
     }
 
     public static class Physics
@@ -196,7 +194,7 @@ namespace UnityEngine
         {
             foreach (var (self, other) in new[] { (a, b), (b, a) })
             {
-                object argument = name == "OnCollisionEnter" ? new Collision { gameObject = other.gameObject, collider = other } : (object)other;
+                object argument = name == "OnCollisionEnter" ? new Collision { gameObject = other.gameObject } : (object)other;
                 GameObject body = self.attachedRigidbody?.gameObject;
                 self.gameObject.SendMessage(name, argument);
                 if (body != null && body != self.gameObject) body.SendMessage(name, argument);
