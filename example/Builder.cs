@@ -43,7 +43,7 @@ namespace Example
             throw new MissingMemberException(target.GetType().Name, member);
         }
 
-        public static UILabel Label(string name, GameObject parent, string text = "") => Obj(name, parent).Add<UILabel>("text", text);
+        public static UILabel Label(string name, GameObject parent) => Obj(name, parent).Add<UILabel>();
 
         public static AudioClip Clip(string name) => new AudioClip { name = name };
 

@@ -35,7 +35,8 @@ namespace UnityEngine
             {
                 for (Transform t = transform; t != null; t = t.parent)
                 {
-                    if (t.GetComponent<Rigidbody>() != null) return t.GetComponent<Rigidbody>();
+                    Rigidbody body = t.GetComponent<Rigidbody>();
+                    if (body != null) return body;
                 }
                 return null;
             }
@@ -161,14 +162,14 @@ namespace UnityEngine
         {
             foreach (Rigidbody body in Engine.scene.SelectMany(go => go.GetComponents<Rigidbody>()).ToArray()) body.step(dt);
             List<Collider> all = colliders();
+            Rigidbody[] bodies = all.Select(c => c.attachedRigidbody).ToArray();
             HashSet<(Collider, Collider)> contacts = new HashSet<(Collider, Collider)>();
             for (int i = 0; i < all.Count; i++)
             {
                 for (int j = i + 1; j < all.Count; j++)
                 {
                     Collider a = all[i], b = all[j];
-                    Rigidbody bodyA = a.attachedRigidbody, bodyB = b.attachedRigidbody;
-                    if (bodyA == bodyB || !overlap(a, b)) continue;
+                    if (bodies[i] == bodies[j] || !overlap(a, b)) continue;
                     contacts.Add((a, b));
                     bool touching = _contacts.Contains((a, b));
                     if (a.isTrigger || b.isTrigger) message(touching ? "OnTriggerStay" : "OnTriggerEnter", a, b);
