@@ -98,6 +98,10 @@ public class GameplayTests : GameTest
         StartLevel(0).OnGameDecision(Gamemanager.GameStates.Win);
         Assert.Equal(4, PlayerPrefs.GetInt("Unlock Levels"));
         Assert.Equal(500, PlayerPrefs.GetInt("Cash"));
+
+        PlayerPrefs.SetInt("Unlock Levels", 15);
+        StartLevel(14).OnGameDecision(Gamemanager.GameStates.Win);
+        Assert.Equal(15, PlayerPrefs.GetInt("Unlock Levels"));
     }
 
     [Fact]
