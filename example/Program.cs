@@ -37,6 +37,7 @@ namespace Example
                     Engine.Run(number(words[1]));
                     break;
                 case "send":
+                    Engine.StartScripts();
                     send(GameObject.Find(words[1]) ?? throw new ArgumentException("no active object " + words[1]), words[2], words.ElementAtOrDefault(3));
                     break;
                 case "key":

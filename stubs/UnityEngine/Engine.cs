@@ -136,6 +136,9 @@ namespace UnityEngine
             if (_pendingScene != null) loadPendingScene();
         }
 
+        // Between frames, the host starts the enabled scripts that have not started before input reaches them.
+        public static void StartScripts() => send("Start");
+
         // Start runs once, before a script's first other message of the loop.
         static void send(string message, Func<MonoBehaviour, bool> filter = null, params object[] args)
         {
