@@ -65,6 +65,11 @@ public class CCTV_Camera : MonoBehaviour
         {
             setPlayerSighted();
         }
+        else if (_other.gameObject.tag == "Player")
+        {
+            //back in view before the reset: call the queued return to normal off
+            CancelInvoke();
+        }
     }
 
     private void OnTriggerExit(Collider _other)

@@ -123,7 +123,7 @@ public class DigitalLock : MonoBehaviour
     public void OnBackSpace()
     {
         OnPlayerAudioSource(_lockButtonClick);
-        if (_passwordString.Length > 0)
+        if (_passwordString.Length > 0 && _passwordString != "Enter Code" && _passwordString != "Access Denied")
         {
             _passwordString = _passwordString.Remove(_passwordString.Length - 1, 1);
         }

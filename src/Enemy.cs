@@ -287,7 +287,7 @@ public class Enemy : MonoBehaviour
         // While a path is being followed none is calculated. During the wait the path is
         // recalculated each step but only adopted once the wait ends; if none is found the old
         // corners are kept.
-        if (!_genratePathStatus && findPathToDestination(_patrollingPoints[_currentPatrolPointIndex]))
+        if (!_genratePathStatus && _currentPatrolPointIndex >= 0 && findPathToDestination(_patrollingPoints[_currentPatrolPointIndex]))
         {
             if (_currentPatrollingPointWaitOffset >= _enemyPatrollingPointWait)
             {
@@ -308,6 +308,12 @@ public class Enemy : MonoBehaviour
 
     private void waypointLocomotion()
     {
+        // A failed path leaves no corner to walk to: a new path is asked for instead.
+        if (_waypointsPositions == null || _currentDestinationPathIndex >= _waypointsPositions.Length)
+        {
+            _genratePathStatus = false;
+            return;
+        }
         float _distanceOffset = Vector3.Distance(transform.position, _waypointsPositions[_currentDestinationPathIndex]);
         if (_distanceOffset <= _enemyDestinationStopDistance)
         {

@@ -18,10 +18,10 @@ public class EnemyDomain : MonoBehaviour {
         if (_other.gameObject.tag == "Player")
         {
             _enemy._playerInDomain = false;
+            // The player leaving clears the alarm and contact flags too.
+            _enemy._sightAlertAlarmStatus = false;
+            _enemy._enemyCollided = false;
         }
-        // Any collider leaving, not only the player, clears the alarm and contact flags.
-        _enemy._sightAlertAlarmStatus = false;
-        _enemy._enemyCollided = false;
     }
 
 }

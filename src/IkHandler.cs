@@ -103,6 +103,7 @@ public class IkHandler : MonoBehaviour {
 			}
 			return;
 		}
+		Sample ();//gun aiming weights for this IK pass
 		//Directly setup up of previous vars to the animator or game
 		_anim.SetLookAtWeight (_lookWeight,_bodyWeight,_headWeight,_headWeight,_clampWeight);
 		Vector3 _localLookPosition = _states._lookPosition;

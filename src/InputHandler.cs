@@ -2,8 +2,8 @@ using UnityEngine;
 
 
 /// <summary>
-/// Reads input every physics step, copies it into StateManager, and drives the camera distance,
-/// shake, field of view, footstep meter and take-down checks.
+/// Reads input every physics step (the crouch key every frame), copies it into StateManager, and
+/// drives the camera distance, shake, field of view, footstep meter and take-down checks.
 /// </summary>
 public class InputHandler : MonoBehaviour 
 {	
@@ -106,9 +106,9 @@ public class InputHandler : MonoBehaviour
 	#region Input Handling Layer
 	void FixedUpdate()
 	{
-		// Order matters. updateStates copies the axes just read and resets the camera Z and FOV
-		// targets. handleShake then adds to the FOV target, and cameraCollisions reads the Z
-		// target.
+		// Order matters. updateStates copies the axes just read and sets the camera Z and FOV
+		// targets for the aim state. handleShake then adds to the FOV target, and cameraCollisions
+		// reads the Z target.
 		handleInput();
 		updateStates();
 		handleFootSteps();
@@ -145,6 +145,12 @@ public class InputHandler : MonoBehaviour
 	}
 	void	Update()
 	{
+		// A key press lasts one frame, which may hold no physics step or several, so the crouch key
+		// is read here. Stopped time keeps it as it was.
+		if(_currentInputMode == InputMode.Desktop && Time.timeScale > 0)
+		{
+			_states._crouching = Input.GetKeyDown (KeyCode.C) ? _states._crouching ? false : true : _states._crouching;
+		}
 		if(_states._takingDown)
 		{
 			takingDownPositioning();
@@ -176,7 +182,6 @@ public class InputHandler : MonoBehaviour
 		_vertical = Input.GetAxis("Vertical");
 		_mouse1  = Input.GetAxis("Fire1");
 		_mouse2 = Input.GetAxis("Fire2");
-		_states._crouching = Input.GetKeyDown (KeyCode.C) ? _states._crouching ? false : true : _states._crouching;
 		// The take-down button is visible only while a take-down is currently possible.
 		Gamemanager._gameManagerInstance._enemyTakeDownButton.gameObject.SetActive(_states._canTakeDown);
 		_middleMouse = Input.GetAxis("Mouse ScrollWheel");
@@ -219,9 +224,9 @@ public class InputHandler : MonoBehaviour
 		_states._canRun = _states._aiming ? false : true;
 		_states._horizontal = _horizontal;
 		_states._vertical = _vertical;
-		_states._shoot = false;
-		_targetZ = _cameraNormalZ;
-		_targetFOV = _normalFOV;
+		_states._shoot = _states._gunEquipped && _mouse1 > 0;
+		_targetZ = _states._aiming ? _cameraAimingZ : _cameraNormalZ;
+		_targetFOV = _states._aiming ? _aimingFOV : _normalFOV;
 		handleCameraPivotPositioning();
 	}
 

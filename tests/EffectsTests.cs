@@ -10,12 +10,10 @@ public class EffectsTests : GameTest
     static Transform[] active(string pool) =>
         Enumerable.Range(0, Find(pool).transform.childCount).Select(Find(pool).transform.GetChild).Where(t => t.gameObject.activeSelf).ToArray();
 
-    // No input sets the shoot or aim states, and InputHandler clears the shoot state each step: a
-    // caller with the gun sets them, as a level with the gun would.
+    // No level equips the gun and no input aims: the caller does both, as such a level would.
     static StateManager armed()
     {
         StartLevel();
-        Find<InputHandler>("Player").enabled = false;
         PlayerWeaponManager._instance.stateSetup(PlayerWeaponManager.WeaponType.Gun);
         return StateManager._instance;
     }
@@ -27,14 +25,15 @@ public class EffectsTests : GameTest
         HandleShooting shooting = Find<HandleShooting>("Player");
         Assert.True(Find("Gun").activeSelf);
         states._lookHitPosition = new Vector3(0.2f, 1.4f, 30);
-        states._shoot = true;
+        Vector3 spawn = Find("BulletSpawn").transform.position;
+        Input.SetAxis("Fire1", 1);
         Engine.Step();
         Assert.Equal(29, shooting._currentBullts);
         Assert.Equal("Shot", lastClip("Player", 1));
         Assert.Equal(1, Find<ParticleSystem>("Muzzle").plays);
         Assert.True(Find<Animator>("Gun").IsTriggerSet("Shoot"));
         Transform bullet = active("BulletsPool").Single();
-        Assert.True(Vector3.Angle(bullet.forward, states._lookHitPosition - Find("BulletSpawn").transform.position) < 0.1f);
+        Assert.True(Vector3.Angle(bullet.forward, states._lookHitPosition - spawn) < 0.1f);
         Run(0.06f);
         Assert.Equal(29, shooting._currentBullts);
         Run(0.1f);
@@ -54,17 +53,19 @@ public class EffectsTests : GameTest
         StateManager states = armed();
         Animator animator = Find<Animator>("Player");
         states._aiming = true;
-        states._lookPosition = new Vector3(0, 1.4f, 30);
-        for (int frame = 0; frame < 10; frame++)
-        {
-            Find("Player").SendMessage("Sample");
-            Engine.Step();
-        }
-        Assert.True(animator.lookAtWeight > 0.5f);
+        states._lookPosition = new Vector3(0, 15, 30);
+        Run(0.2f);
         Assert.Equal(states._lookPosition, animator.lookAtPosition);
-        Assert.Equal(Find("RightShoulder").transform.position, Find("WeaponHolder").transform.position);
+        Transform holder = Find("WeaponHolder").transform;
+        Assert.True(Vector3.Angle(holder.forward, states._lookPosition - holder.position) < 5);
         Assert.Equal(Find("RightHandTarget").transform.position, animator.ik[(AvatarIKGoal.RightHand, "position")]);
         Assert.Equal(Find("LeftHandTarget").transform.position, animator.ik[(AvatarIKGoal.LeftHand, "position")]);
+        Assert.Equal(1, (float)animator.ik[(AvatarIKGoal.RightHand, "positionWeight")], 2);
+        Assert.Equal(1, (float)animator.ik[(AvatarIKGoal.LeftHand, "positionWeight")], 2);
+        states._aiming = false;
+        Run(0.2f);
+        Assert.True(animator.lookAtWeight < 0.1f);
+        Assert.Equal(0, (float)animator.ik[(AvatarIKGoal.LeftHand, "positionWeight")]);
     }
 
     [Fact]

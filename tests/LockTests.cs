@@ -47,6 +47,7 @@ public class LockTests : GameTest
         Assert.Equal(3, codes.Distinct().Count());
         Assert.All(codes, code => Assert.Equal(4, code.Length));
         Assert.Equal("Enter Code", Find<UILabel>("Password").text);
+        digitalLock.OnBackSpace();
         foreach (char digit in "12345") digitalLock.OnDigitEnter(Find(digit.ToString()));
         Assert.Equal("1234", Find<UILabel>("Password").text);
         digitalLock.OnBackSpace();
@@ -54,6 +55,7 @@ public class LockTests : GameTest
         digitalLock.OnReturn();
         Assert.Equal("Access Denied", Find<UILabel>("Password").text);
         Assert.Equal("Try:2", Find<UILabel>("Tries").text);
+        digitalLock.OnBackSpace();
         enter(digitalLock, codes[Get<int>(digitalLock, "_rightPasswordIndex")]);
         Assert.Equal("Access Granted", Find<UILabel>("Password").text);
         Run(1.9f);
@@ -144,6 +146,11 @@ public class LockTests : GameTest
         Assert.False(Find<TweenRotation>("CCTVHead").enabled);
         Assert.True(Gamemanager._alarmStatus);
         Assert.True(Get<bool>(Find<Enemy>("PostGuard"), "_localAlertStatus"));
+        player.position = Vector3.zero;
+        Run(2);
+        player.position = Find("CCTV").transform.position - Vector3.up;
+        Run(3.1f);
+        Assert.Equal(new Color(1, 0, 0, 0.3f), view.color);
         player.position = Vector3.zero;
         Run(4.9f);
         Assert.Equal(new Color(1, 0, 0, 0.3f), view.color);

@@ -38,6 +38,15 @@ public class PlayerTests : GameTest
         Input.Press(KeyCode.C);
         Engine.Step();
         Assert.False(states._crouching);
+        // At half speed every other frame holds no physics step: each press still toggles.
+        Time.timeScale = 0.5f;
+        for (int frame = 0; frame < 2; frame++)
+        {
+            Input.Press(KeyCode.C);
+            Engine.Step();
+        }
+        Assert.False(states._crouching);
+        Time.timeScale = 1;
         manager.OnRunning();
         Assert.True(states._walk);
         Assert.Equal(Color.white, Find<UIButton>("RunButton").defaultColor);
@@ -174,6 +183,15 @@ public class PlayerTests : GameTest
         Run(4);
         Assert.Equal(1, pivot.localPosition.y, 2);
         Assert.Equal(0.3f, pivot.localPosition.z, 2);
+        states._aiming = true;
+        Run(2);
+        Assert.Equal(-0.86f, holder.localPosition.z, 2);
+        Assert.Equal(40, Find<Camera>("MainCamera").fieldOfView, 1);
+        PlayerWeaponManager._instance.stateSetup(PlayerWeaponManager.WeaponType.Gun);
+        Input.SetAxis("Fire1", 1);
+        Run(1);
+        Assert.Equal(0.5f, shake.positionShakeSpeed, 2);
+        Assert.Equal(45, Find<Camera>("MainCamera").fieldOfView, 1);
     }
 
     [Fact]
