@@ -35,22 +35,19 @@ public class Bullet : MonoBehaviour
         //check if something has been hit
         if (Physics.Linecast(_lastPosition, _currentPosition, out _hit))
         {
-            // Metal uses pool 1, and wood and ground both use pool 2. Any hit, tagged or not,
-            // disables the bullet.
+            // Metal uses the metal impact pool, and wood and ground both use the wood impact pool.
+            // Any hit, tagged or not, disables the bullet.
             if(_hit.collider.gameObject.tag == "Metal")
             {
-                Pool _localRiccohetEffect = PoolInstanceManager._poolReferences[1];
-                _localRiccohetEffect.firePoolEffect(_hit.point, _hit.normal);
+                PoolInstanceManager._poolReferences[(int)PoolInstanceManager.PoolType.MetalImpact].firePoolEffect(_hit.point, _hit.normal);
             }
             else if(_hit.collider.gameObject.tag == "Wood")
             {
-                Pool _bulletHole = PoolInstanceManager._poolReferences[2];
-                _bulletHole.firePoolEffect(_hit.point, _hit.normal);
+                PoolInstanceManager._poolReferences[(int)PoolInstanceManager.PoolType.WoodImpact].firePoolEffect(_hit.point, _hit.normal);
             }
             else if(_hit.collider.gameObject.tag == "Ground")
             {
-                Pool _localSoilHit = PoolInstanceManager._poolReferences[2];
-                _localSoilHit.firePoolEffect(_hit.point, _hit.normal);
+                PoolInstanceManager._poolReferences[(int)PoolInstanceManager.PoolType.WoodImpact].firePoolEffect(_hit.point, _hit.normal);
             }
             gameObject.SetActive(false);
         }

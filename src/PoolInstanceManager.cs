@@ -26,13 +26,11 @@ public class PoolInstanceManager : MonoBehaviour
     private void OnEnable()
     {
         //initlaize the array reference
-        int _localLenght = System.Enum.GetNames(typeof(PoolType)).Length;
+        _poolReferences = new Pool[System.Enum.GetNames(typeof(PoolType)).Length];
 
-        _poolReferences = new Pool[_localLenght];
-
-        _poolReferences[0] = _bulletsPool;
-        _poolReferences[1] = _metalImpactPool;
-        _poolReferences[2] = _woodImpactPool;
+        _poolReferences[(int)PoolType.Bullets] = _bulletsPool;
+        _poolReferences[(int)PoolType.MetalImpact] = _metalImpactPool;
+        _poolReferences[(int)PoolType.WoodImpact] = _woodImpactPool;
     }
 
     #endregion
