@@ -520,7 +520,7 @@ public class Enemy : MonoBehaviour
         if (_currentHit <= _maxHit)
         {
 			_localAnimator.SetTrigger(AnimatorHashes._hit);
-			enemyHealthDemage((int)PlayerWeaponManager._instance._playerWeaponType == 0 ? _batDemage : _punchDemage);
+			enemyHealthDemage(PlayerWeaponManager._instance._playerWeaponType == PlayerWeaponManager.WeaponType.Bat ? _batDemage : _punchDemage);
             _currentHit++;
         }
         else
