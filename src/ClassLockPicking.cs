@@ -144,7 +144,7 @@ public class ClassLockPicking : MonoBehaviour
         if (!_pickingStatus)
         {
             //change pin animaitons
-            _pinAnimations = (_pinAnimations) ? false : true;
+            _pinAnimations = !_pinAnimations;
             InvokeRepeating("tryLockPick", 0.0f, _damping);
             _pickingStatus = true;
         }
@@ -193,7 +193,7 @@ public class ClassLockPicking : MonoBehaviour
             _pickingStatus = false;
 
             //change pin animaitons
-            _pinAnimations = (_pinAnimations) ? false : true;
+            _pinAnimations = !_pinAnimations;
             _tweenReference.enabled = _pinAnimations;
         }
     }

@@ -171,7 +171,7 @@ public class Enemy : MonoBehaviour
     private void Init()
     {
         // The prop is shown only for Danda attackers.
-        _danda.SetActive(_enemyAttackType == EnemyAttackType.Danda ? true : false);
+        _danda.SetActive(_enemyAttackType == EnemyAttackType.Danda);
         _localAnimator = GetComponent<Animator>();
         _localNavMeshPath = new NavMeshPath();
         _localRigidbody = GetComponent<Rigidbody>();
@@ -429,7 +429,7 @@ public class Enemy : MonoBehaviour
         float _objectAngle = enemyToPlayerAngle(_subjectForward, _subjectToTargetForward) * Mathf.Rad2Deg;
         // Acos gives 0 to 180 degrees, which is compared with half the cone, so 110 allows 55
         // degrees each side. The vector is 3D, so height difference adds to the angle.
-        return _objectAngle <= _enemySightAngle / 2 ? true : false;
+        return _objectAngle <= _enemySightAngle / 2;
     }
 
     private float enemyToPlayerAngle(Vector3 _subjectForward, Vector3 _subjectToTargetForward)

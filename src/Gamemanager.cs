@@ -138,7 +138,7 @@ public class Gamemanager : MonoBehaviour {
 	}
 
 	void initializeLevel(){
-		_nextButton.SetActive (PlayerPrefs.GetInt ("Level",0) >= (14)?false:true);
+		_nextButton.SetActive (PlayerPrefs.GetInt ("Level",0) < 14);
 		_alarmStatus = false;
 		int _localLevel = PlayerPrefs.GetInt ("Level",0);
 		Levels _l_loacle_levels = _levels [_localLevel];
@@ -284,13 +284,13 @@ public class Gamemanager : MonoBehaviour {
 
 	public void OnCrouching(){
 		_uiAudioSource.PlayOneShot (_buttonClickSound);
-		StateManager._instance._crouching = StateManager._instance._crouching ? false : true;
+		StateManager._instance._crouching = !StateManager._instance._crouching;
 	    _crouchingSprite.defaultColor = StateManager._instance._crouching ? Color.red : Color.white;
 	}
 
 	public void OnRunning(){
 		_uiAudioSource.PlayOneShot (_buttonClickSound);
-		StateManager._instance._walk = StateManager._instance._walk ? false : true;
+		StateManager._instance._walk = !StateManager._instance._walk;
 		_runningSprite.defaultColor = StateManager._instance._walk ? Color.white : Color.red;
 	}
 

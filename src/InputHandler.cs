@@ -149,7 +149,7 @@ public class InputHandler : MonoBehaviour
 		// is read here. Stopped time keeps it as it was.
 		if(_currentInputMode == InputMode.Desktop && Time.timeScale > 0)
 		{
-			_states._crouching = Input.GetKeyDown (KeyCode.C) ? _states._crouching ? false : true : _states._crouching;
+			_states._crouching = Input.GetKeyDown (KeyCode.C) ? !_states._crouching : _states._crouching;
 		}
 		if(_states._takingDown)
 		{
@@ -221,7 +221,7 @@ public class InputHandler : MonoBehaviour
 	}
 	void 	updateStates()
 	{
-		_states._canRun = _states._aiming ? false : true;
+		_states._canRun = !_states._aiming;
 		_states._horizontal = _horizontal;
 		_states._vertical = _vertical;
 		_states._shoot = _states._gunEquipped && _mouse1 > 0;
@@ -361,7 +361,7 @@ public class InputHandler : MonoBehaviour
 			setEnemyReference(_other);
 			// Allowed only with a clear line to the enemy, from behind it, while it has not seen
 			// the player and is not dead.
-			_states._canTakeDown = (_takeDown && !_enemyReference._playerInSight && !_enemyReference._enemyDeath)? true : false;
+			_states._canTakeDown = _takeDown && !_enemyReference._playerInSight && !_enemyReference._enemyDeath;
 		}
 	}
 	void		OnTriggerExit(Collider _other)
