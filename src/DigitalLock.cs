@@ -106,7 +106,7 @@ public class DigitalLock : MonoBehaviour
 
     public void OnDigitEnter(GameObject _referenceObject)
     {
-        OnPlayerAudioSource(_lockButtonClick);
+        playAudioSource(_lockButtonClick);
 
         if (_passwordString == "Enter Code" || _passwordString == "Access Denied")
         {
@@ -122,7 +122,7 @@ public class DigitalLock : MonoBehaviour
 
     public void OnBackSpace()
     {
-        OnPlayerAudioSource(_lockButtonClick);
+        playAudioSource(_lockButtonClick);
         if (_passwordString.Length > 0 && _passwordString != "Enter Code" && _passwordString != "Access Denied")
         {
             _passwordString = _passwordString.Remove(_passwordString.Length - 1, 1);
@@ -137,7 +137,7 @@ public class DigitalLock : MonoBehaviour
         if (_passwordString == _passwords[_rightPasswordIndex].ToString())
         {
             //play audio source
-            OnPlayerAudioSource(_accessGranted);
+            playAudioSource(_accessGranted);
 
             //set local decision to true    
             _localDecision = true;
@@ -152,7 +152,7 @@ public class DigitalLock : MonoBehaviour
             setPasswordString("Access Denied");
 
             //play audio source
-            OnPlayerAudioSource(_accessDenied);
+            playAudioSource(_accessDenied);
 
             //handle taries
             handleTries();
@@ -197,7 +197,7 @@ public class DigitalLock : MonoBehaviour
 
     #region play_audio
 
-    void OnPlayerAudioSource(AudioClip _localClip)
+    void playAudioSource(AudioClip _localClip)
     {
         _localAudioSource.PlayOneShot(_localClip);
     }
@@ -215,11 +215,11 @@ public class DigitalLock : MonoBehaviour
         recursivePasswordGenration(3, _passwords, 0);
 
         //serve this on ui 
-        int _tmp = 0;
+        int _index = 0;
         foreach (UILabel _individualLabel in _combinations)
         {
-            _individualLabel.text = _passwords[_tmp].ToString();
-            _tmp++;
+            _individualLabel.text = _passwords[_index].ToString();
+            _index++;
         }
     }
 

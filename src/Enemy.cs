@@ -228,7 +228,7 @@ public class Enemy : MonoBehaviour
             // slides forward during a combo.
             if(distanceFromPlayer() > _fightingDistance && _localAnimator.GetCurrentAnimatorStateInfo(2).IsName("Idle"))
             {
-                movePlayer(_navMeshRunningSpeed, _animationRunningSpeed);
+                moveEnemy(_navMeshRunningSpeed, _animationRunningSpeed);
             }
             else
             {
@@ -343,7 +343,7 @@ public class Enemy : MonoBehaviour
         else if (_waypointsPositions != null && _currentDestinationPathIndex < _waypointsPositions.Length)
         {
             smoothLookAt(_normalRotationSpeed);
-            movePlayer(_navMeshWalkingSpeed, _animationWalkingSpeed);
+            moveEnemy(_navMeshWalkingSpeed, _animationWalkingSpeed);
         }
     }
     private void smoothLookAt(float _rotationSpeed)
@@ -353,7 +353,7 @@ public class Enemy : MonoBehaviour
         // Keeps only yaw so the body never tilts toward corners above or below it.
         transform.localEulerAngles = new Vector3(0f, transform.localEulerAngles.y, 0f);
     }
-    private void movePlayer(float _movementSpeed, float _animatonWalkingSpeed )
+    private void moveEnemy(float _movementSpeed, float _animationSpeed )
     {
         Vector3 _direction = _waypointsPositions[_currentDestinationPathIndex] - transform.position;
         float _dot = Vector3.Dot(transform.forward, _direction.normalized);
@@ -361,7 +361,7 @@ public class Enemy : MonoBehaviour
         // within about 45 degrees.
         if (_dot >= _minfaceValueforMovement)
         {
-            _localAnimator.SetFloat("Speed", _animatonWalkingSpeed);
+            _localAnimator.SetFloat("Speed", _animationSpeed);
             transform.position += transform.forward * (Time.deltaTime * _movementSpeed);
         }
     }

@@ -141,14 +141,14 @@ public class Gamemanager : MonoBehaviour {
 		_nextButton.SetActive (PlayerPrefs.GetInt ("Level",0) < 14);
 		_alarmStatus = false;
 		int _localLevel = PlayerPrefs.GetInt ("Level",0);
-		Levels _l_loacle_levels = _levels [_localLevel];
-		_playerMapMark.transform.localScale = _l_loacle_levels._playerMapMarkScale;
-		_loseOnAlarm = _l_loacle_levels._alarmLose;
-		_playerTransform.position = _l_loacle_levels._referencePosition.position;
-		_playerTransform.rotation = _l_loacle_levels._referencePosition.rotation;
-		displayObjectiveDialog (_l_loacle_levels._gameObjective);
-		_timer = _l_loacle_levels._timeLimit;
-		GameObject _loadedLevel = Resources.Load ("Level/"+_l_loacle_levels._levelNumber) as GameObject;
+		Levels _currentLevel = _levels [_localLevel];
+		_playerMapMark.transform.localScale = _currentLevel._playerMapMarkScale;
+		_loseOnAlarm = _currentLevel._alarmLose;
+		_playerTransform.position = _currentLevel._referencePosition.position;
+		_playerTransform.rotation = _currentLevel._referencePosition.rotation;
+		displayObjectiveDialog (_currentLevel._gameObjective);
+		_timer = _currentLevel._timeLimit;
+		GameObject _loadedLevel = Resources.Load ("Level/"+_currentLevel._levelNumber) as GameObject;
 		Instantiate (_loadedLevel, Vector3.zero, Quaternion.identity);
 	}
 	

@@ -23,10 +23,10 @@ public class HandleAnimations : MonoBehaviour {
 
 	void Update () {
 		_currentBaseState = _anim.GetCurrentAnimatorStateInfo (0);
-		AnimatorStateInfo _localAnimator = _anim.GetCurrentAnimatorStateInfo (3);
+		AnimatorStateInfo _punchLayerState = _anim.GetCurrentAnimatorStateInfo (3);
 
 		//This if else condition will make sure that while on punch 1,2,3 states camera will not smooth lerped
-		if (_localAnimator.IsName("1") || _localAnimator.IsName("2") || _localAnimator.IsName("3")){
+		if (_punchLayerState.IsName("1") || _punchLayerState.IsName("2") || _punchLayerState.IsName("3")){
 			_states._fighting = true;
 		}else{
 			_states._fighting = false;

@@ -68,7 +68,7 @@ public class Pool : MonoBehaviour
 
     #region pool handling methods
 
-    public void firePoolObject(Vector3 _awakeningPosition, Vector3 _lookDirection)
+    public void firePoolObject(Vector3 _awakeningPosition, Vector3 _targetPosition)
     {
         //get the object index from the pool
         int _localIndex = getAvailableObjectIndex();
@@ -81,8 +81,8 @@ public class Pool : MonoBehaviour
             //set new cordinates
             _pools[_localIndex]._objectReference.transform.position = _awakeningPosition;
 
-            //set looking direction to provided _lookDirection
-            _pools[_localIndex]._objectReference.transform.LookAt(_lookDirection);
+            //look at the provided _targetPosition
+            _pools[_localIndex]._objectReference.transform.LookAt(_targetPosition);
 
             //enable the object's sate
             _pools[_localIndex]._objectReference.SetActive(true);
@@ -128,7 +128,7 @@ public class Pool : MonoBehaviour
 
     int getAvailableObjectIndex()
     {
-        int _tmp = 0;
+        int _index = 0;
 
         foreach (PoolingStructure _individualPool in _pools)
         {
@@ -136,10 +136,10 @@ public class Pool : MonoBehaviour
             //the current position of the object
             if (_individualPool._availabilityStatus)
             {
-                return _tmp;
+                return _index;
             }
 
-            _tmp++;
+            _index++;
         }
 
         return -1;
