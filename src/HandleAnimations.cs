@@ -46,8 +46,7 @@ public class HandleAnimations : MonoBehaviour {
 				return;
 			}
 			float _animationSpeed = Mathf.Abs(_states._horizontal) + Mathf.Abs(_states._vertical);
-			bool _localWalkStatus = _states._walk;
-			_animationSpeed = _animationSpeed > 0 ? _localWalkStatus||_states._aiming? 0.5f:1 : _animationSpeed;
+			_animationSpeed = _animationSpeed > 0 ? _states._walk||_states._aiming? 0.5f:1 : _animationSpeed;
 			_anim.SetFloat(AnimatorHashes._forward , _animationSpeed , 0.1f , Time.deltaTime);
 		}
 	}

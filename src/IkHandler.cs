@@ -106,8 +106,7 @@ public class IkHandler : MonoBehaviour {
 		Sample ();//gun aiming weights for this IK pass
 		//Directly setup up of previous vars to the animator or game
 		_anim.SetLookAtWeight (_lookWeight,_bodyWeight,_headWeight,_headWeight,_clampWeight);
-		Vector3 _localLookPosition = _states._lookPosition;
-		_anim.SetLookAtPosition (_overrideLookTarget != null ? _overrideLookTarget.position : _localLookPosition);
+		_anim.SetLookAtPosition (_overrideLookTarget != null ? _overrideLookTarget.position : _states._lookPosition);
 		if(_leftHandIkTarget)
 		{
 			_anim.SetIKPositionWeight(AvatarIKGoal.LeftHand, _leftHandIkWeight);

@@ -100,7 +100,7 @@ public class InputHandler : MonoBehaviour
 		_states = GetComponent<StateManager>();
 		// Replaces the serialized mask with every layer except the player's own, so aim and
 		// take-down raycasts never hit the player. StateManager gets the same mask.
-		_layerMask = ~(1 << this.gameObject.layer);
+		_layerMask = ~(1 << gameObject.layer);
 		_states._layerMask = _layerMask;
 	}
 	#region Input Handling Layer
@@ -267,8 +267,7 @@ public class InputHandler : MonoBehaviour
 		// is pulled in to the hit distance: a wall 1.2 units away gives Z -1.2 instead of -2.
 		if(Physics.Raycast(_targetPosition, _cameraDirection, out _hit, Mathf.Abs(_targetZ), _cameraDetectionMask, QueryTriggerInteraction.Ignore))
 		{
-			float _maxZ = Vector3.Distance(_camPivot.position, _hit.point);
-			_actualZ = -_maxZ;
+			_actualZ = -Vector3.Distance(_camPivot.position, _hit.point);
 		}
 
 		_currentZ = Mathf.Lerp(_currentZ, _actualZ, Time.deltaTime * 15);
@@ -396,9 +395,8 @@ public class InputHandler : MonoBehaviour
 	{
 		// _takeDownCoordiantes is in the enemy's local space. The player is placed there and given
 		// the enemy's rotation.
-		Vector3 _position = _enemyReference.transform.TransformPoint(_enemyReference._takeDownCoordiantes);
-		this.transform.position = _position;
-		this.transform.rotation = _enemyReference.transform.rotation;
+		transform.position = _enemyReference.transform.TransformPoint(_enemyReference._takeDownCoordiantes);
+		transform.rotation = _enemyReference.transform.rotation;
 	}
 
 	#endregion

@@ -53,9 +53,7 @@ public class Joystick : MonoBehaviour
 
 	void	joyStickOutput()
 	{
-		Vector2 _currentPosition =  new Vector2(_stick.localPosition.x, _stick.localPosition.y);
-		Vector2 _normalizedOutput = normalizeOutPut(_currentPosition.x,_currentPosition.y);
-		_joyStickOutput = _normalizedOutput;
+		_joyStickOutput = normalizeOutPut(_stick.localPosition.x, _stick.localPosition.y);
 	}
 	
 	public void stickPressed()

@@ -99,7 +99,7 @@ public class MainMenuManager : MonoBehaviour {
 	private InappPurchases _inappReference;
 	
 	[Serializable]
-	public class GameLevel	:	System.Object
+	public class GameLevel
 	{
 		public int		_levelIndex;
 		public string 	_levelObjective;
@@ -196,7 +196,7 @@ public class MainMenuManager : MonoBehaviour {
 	{
 		_playerCash.text					=		": " + PlayerPrefs.GetInt("Cash",0).ToString()+"$";
 		
-		(_playerXPLevel.transform).localScale 	=		new Vector3(PlayerPrefs.GetInt ("Unlock Levels", 1) / 15.0f, 1, 1);
+		_playerXPLevel.transform.localScale 	=		new Vector3(PlayerPrefs.GetInt ("Unlock Levels", 1) / 15.0f, 1, 1);
 	}
 	
 	

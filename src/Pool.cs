@@ -52,10 +52,10 @@ public class Pool : MonoBehaviour
         {
             PoolingStructure localPrefab = new PoolingStructure();
             localPrefab._objectReference = Instantiate(_prefabReference,
-                Vector3.zero, Quaternion.identity) as GameObject;
+                Vector3.zero, Quaternion.identity);
 
             //attach this as parent
-            localPrefab._objectReference.transform.parent = this.transform;
+            localPrefab._objectReference.transform.parent = transform;
 
             localPrefab._availabilityStatus = true;
 

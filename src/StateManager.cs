@@ -63,7 +63,7 @@ public class StateManager : MonoBehaviour
     {
         bool _status = false;
 
-		if (Physics.Raycast(transform.position + new Vector3(0,0.05f,0), -Vector3.up, 0.5f, (int)_layerMask))
+		if (Physics.Raycast(transform.position + new Vector3(0,0.05f,0), -Vector3.up, 0.5f, _layerMask))
         {
             _status = true;
         }

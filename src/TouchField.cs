@@ -44,7 +44,7 @@ public class TouchField : MonoBehaviour
     {
         _touchInstance = null;
         _touchStatus = true;
-        _touchOutputVector = Vector3.zero;
+        _touchOutputVector = Vector2.zero;
     }
 
     #endregion
