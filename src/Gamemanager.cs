@@ -217,7 +217,7 @@ public class Gamemanager : MonoBehaviour {
 
 		if (_state == GameStates.Win) {
 			Time.timeScale = 0;
-			PlayerPrefs.SetInt("Unlock Levels",Mathf.Min(_levels.Length,PlayerPrefs.GetInt("Unlock Levels",1)<= (PlayerPrefs.GetInt("Level",0))+1 ?(PlayerPrefs.GetInt("Unlock Levels",1))+1 :PlayerPrefs.GetInt("Unlock Levels",1)));
+			PlayerPrefs.SetInt("Unlock Levels",Mathf.Min(_levels.Length,PlayerPrefs.GetInt("Unlock Levels",1)<= PlayerPrefs.GetInt("Level",0)+1 ?PlayerPrefs.GetInt("Unlock Levels",1)+1 :PlayerPrefs.GetInt("Unlock Levels",1)));
 			gameplaybutton.SetActive(false);
 			DialogWindow (Dialogs.Win, true);
 			PlayerPrefs.SetInt("Cash", PlayerPrefs.GetInt("Cash", 0) + 250);
