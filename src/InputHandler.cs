@@ -159,9 +159,9 @@ public class InputHandler : MonoBehaviour
 
 	void	handlePistolPosition()
 	{
-		Transform _tempTransform = _states._aiming? _aimingPistolCoordinates : _idlePistolCoordiantes;
-		_pistolObjectTransform.transform.position = _tempTransform.position;
-		_pistolObjectTransform.transform.rotation =	 _tempTransform.rotation;
+		Transform _pistolCoordinates = _states._aiming? _aimingPistolCoordinates : _idlePistolCoordiantes;
+		_pistolObjectTransform.transform.position = _pistolCoordinates.position;
+		_pistolObjectTransform.transform.rotation =	 _pistolCoordinates.rotation;
 	}
 
 	void	handleInput()
