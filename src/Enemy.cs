@@ -340,7 +340,7 @@ public class Enemy : MonoBehaviour
                 _currentDestinationPathIndex++;
             }
         }
-        else if (_waypointsPositions != null && _currentDestinationPathIndex < _waypointsPositions.Length)
+        else
         {
             smoothLookAt(_normalRotationSpeed);
             moveEnemy(_navMeshWalkingSpeed, _animationWalkingSpeed);
