@@ -147,9 +147,9 @@ public class InputHandler : MonoBehaviour
 	{
 		// A key press lasts one frame, which may hold no physics step or several, so the crouch key
 		// is read here. Stopped time keeps it as it was.
-		if(_currentInputMode == InputMode.Desktop && Time.timeScale > 0)
+		if(_currentInputMode == InputMode.Desktop && Time.timeScale > 0 && Input.GetKeyDown (KeyCode.C))
 		{
-			_states._crouching = Input.GetKeyDown (KeyCode.C) ? !_states._crouching : _states._crouching;
+			_states._crouching = !_states._crouching;
 		}
 		if(_states._takingDown)
 		{
